@@ -26,7 +26,7 @@ namespace WpfApp2
             if (txtRam == null) return;
 
             curdir = Environment.CurrentDirectory;
-            path = curdir + "\\Emulator\\qemu-system-arm.exe "; //path to the QEMU
+            path = "\"" + curdir + "\\Emulator\\qemu-system-arm.exe\" "; //path to the QEMU
              image_path = "";
             if (userelative)
             {
@@ -39,7 +39,7 @@ namespace WpfApp2
 
             kernel_path = curdir + "\\Emulator\\kernel-qemu-4.4.34-jessie";
             //args for qemu
-            args = "-kernel " + kernel_path + " -cpu arm1176 -m " + txtRam.Text + " -M versatilepb -serial stdio -append \"root=/dev/sda2 panic=1 rootfstype=ext4 rw\" -hda " + image_path + " -redir tcp:2222::22";
+            args = "-kernel \"" + kernel_path + "\" -cpu arm1176 -m " + txtRam.Text + " -M versatilepb -serial stdio -append \"root=/dev/sda2 panic=1 rootfstype=ext4 rw\" -hda \"" + image_path + "\" -redir tcp:2222::22";
             // Boot runs whatever this box holds, so manual edits last until the next cmd call.
             txtCMD.Text = path + args;
 
@@ -55,8 +55,9 @@ namespace WpfApp2
         {
             Process process = new Process();
             process.StartInfo.FileName = "CMD.exe";
-            // /K keeps the console open after the command exits.
-            process.StartInfo.Arguments = " /K " + txtCMD.Text;
+            // /K keeps the console open after the command exits; /S with the outer quotes hands the
+            // line on as it is, so quoted paths keep their quotes.
+            process.StartInfo.Arguments = " /S /K \"" + txtCMD.Text + "\"";
             process.Start();
         }
 
@@ -142,7 +143,7 @@ namespace WpfApp2
         private void Button_Click_2(object sender, RoutedEventArgs e)
         {
             string curdir = Environment.CurrentDirectory;
-            string hddpath = curdir + "\\Emulator\\qemu-img.exe";
+            string hddpath = "\"" + curdir + "\\Emulator\\qemu-img.exe\"";
             string image_path = "";
             if (userelative)
             {
@@ -150,11 +151,11 @@ namespace WpfApp2
             }
             image_path += txtImage.Text;
             // The leading "+" grows the image by that amount: "4" gives "+4G".
-            string args = " resize " + image_path + " +" + txtHDD.Text + "G";
+            string args = " resize \"" + image_path + "\" +" + txtHDD.Text + "G";
 
             Process process = new Process();
             process.StartInfo.FileName = "CMD.exe";
-            process.StartInfo.Arguments = " /K " + hddpath + args;
+            process.StartInfo.Arguments = " /S /K \"" + hddpath + args + "\"";
             process.Start();
 
 
