@@ -105,7 +105,9 @@ namespace WpfApp2
                     txtImage.ToolTip =text;
                     break;
                 case System.Windows.Forms.DialogResult.Cancel:
-                    break;
+                    // The box and userelative stay as they were: a relative path read again below
+                    // would no longer hold curdir and would lose its folder.
+                    return;
                 default:
                     txtImage.Text = null;
                     txtImage.ToolTip =null;
