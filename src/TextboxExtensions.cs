@@ -31,6 +31,10 @@ namespace WpfApp2
             {
                 textbox.GotFocus += OnGotFocus;
                 textbox.LostFocus += OnLostFocus;
+                if (!textbox.IsFocused)
+                {
+                    OnLostFocus(textbox, null);
+                }
             }
         }
 
