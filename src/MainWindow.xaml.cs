@@ -131,11 +131,11 @@ namespace WpfApp2
 
         private void Slider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            if ((sliderRam != null) && (txtHDD != null))
+            if ((sliderHDD != null) && (txtHDD != null))
             {
                 // The slider snaps to whole values from 1 to 32, so this is a whole number of
                 // gigabytes.
-                txtHDD.Text = sliderRam.Value.ToString();
+                txtHDD.Text = sliderHDD.Value.ToString();
             }
 
             cmd();
