@@ -51,7 +51,7 @@ namespace WpfApp2
             InitializeComponent();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Boot_Click(object sender, RoutedEventArgs e)
         {
             Process process = new Process();
             process.StartInfo.FileName = "CMD.exe";
@@ -81,11 +81,11 @@ namespace WpfApp2
         {
             if (e.Key == Key.Return)
             {
-                Button_Click(null, null);
+                Boot_Click(null, null);
             }
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void Browse_Click(object sender, RoutedEventArgs e)
         {
             string curdir = Environment.CurrentDirectory;
 
@@ -142,7 +142,7 @@ namespace WpfApp2
 
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void Resize_Click(object sender, RoutedEventArgs e)
         {
             string curdir = Environment.CurrentDirectory;
             string hddpath = "\"" + curdir + "\\Emulator\\qemu-img.exe\"";
@@ -163,7 +163,7 @@ namespace WpfApp2
 
         }
 
-        private void Button_Click_3(object sender, RoutedEventArgs e)
+        private void Refresh_Click(object sender, RoutedEventArgs e)
         {
             cmd();
 
