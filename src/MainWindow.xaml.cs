@@ -145,7 +145,7 @@ namespace WpfApp2
         private void Resize_Click(object sender, RoutedEventArgs e)
         {
             string curdir = Environment.CurrentDirectory;
-            string hddpath = "\"" + curdir + "\\Emulator\\qemu-img.exe\"";
+            string qemu_img_path = "\"" + curdir + "\\Emulator\\qemu-img.exe\"";
             string image_path = "";
             if (userelative)
             {
@@ -157,7 +157,7 @@ namespace WpfApp2
 
             Process process = new Process();
             process.StartInfo.FileName = "CMD.exe";
-            process.StartInfo.Arguments = " /S /K \"" + hddpath + args + "\"";
+            process.StartInfo.Arguments = " /S /K \"" + qemu_img_path + args + "\"";
             process.Start();
 
 
