@@ -91,7 +91,7 @@ namespace WpfApp2
 
             System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
 
-            dialog.InitialDirectory = curdir; ;
+            dialog.InitialDirectory = curdir;
             dialog.Title = "Select system image to boot";
             dialog.Filter = "All supported|*.img; *.qcow|Raw disk image|*.img|QEMU image|*.qcow|All files|*.*";
             
